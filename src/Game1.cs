@@ -1701,7 +1701,7 @@ namespace Balloon_Boy
         {
             GraphicsDevice.Clear(Color.CornflowerBlue);
 
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
             spriteBatch.Draw(backgroundTexture, viewportRect, Color.White);
             
             if (State == GameState.Game || State == GameState.Pause)
