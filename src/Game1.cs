@@ -868,6 +868,10 @@ namespace Balloon_Boy
                     assigned = true;
                 }
             }
+            if (Keyboard.GetState().IsKeyDown(Keys.Enter))
+            {
+                assigned = true;
+            }
         }
         
         public void Flash(int time)
@@ -1095,7 +1099,7 @@ namespace Balloon_Boy
                 }
                 else if (State == GameState.Trial)
                 {
-                    if (gs.Buttons.A == ButtonState.Pressed && previousGamePadState.Buttons.A == ButtonState.Released)
+                    if (gs.Buttons.A == ButtonState.Pressed && previousGamePadState.Buttons.A == ButtonState.Released || ks.IsKeyDown(Keys.Enter) && previousKeystate.IsKeyUp(Keys.Enter))
                     {
                         switch (menuNum)
                         {
