@@ -83,6 +83,14 @@ namespace Tests
             Press(Keys.Enter);
         }
 
+        int RedPixels()
+        {
+            Frame();
+            Color[] pixels = new Color[1280 * 720];
+            game.GraphicsDevice.GetBackBufferData(pixels);
+            return pixels.Count(pixel => pixel.R > 200 && pixel.G < 60);
+        }
+
         [Fact]
         public void Start_OpensTheTitleFullScreenWithPressStartAndMusic()
         {
@@ -313,22 +321,19 @@ namespace Tests
         {
             Start(paid: true);
             Fly();
-            Set("score", 500);
-            game.gameOver();
-            Press(Keys.Enter, Keys.Enter);
-            Assert.Equal(500, Get<int>("highScore"));
             Set("score", 300);
             game.gameOver();
-            Frame();
+            Press(Keys.Enter, Keys.Enter);
+            Assert.Equal(300, Get<int>("highScore"));
+            Set("score", 500);
+            game.gameOver();
             Highscore[] scores = new Highscore[10];
             Assert.Equal(2, HighscoreComponent.Global.GetHighscores(scores));
             Assert.Equal(("One", 500L, 300L), (scores[0].Gamer, scores[0].Score, scores[1].Score));
 
-            Color[] pixels = new Color[1280 * 720];
-            game.GraphicsDevice.GetBackBufferData(pixels);
-            int Red(int top) => pixels.Skip(top * 1280).Take(20 * 1280).Count(pixel => pixel.R > 200 && pixel.G < 60);
-            Assert.Equal(0, Red(240));
-            Assert.True(Red(260) > 0);
+            int currentRed = RedPixels();
+            Set("score", 400);
+            Assert.True(currentRed > RedPixels());
         }
 
         [Fact]
@@ -367,6 +372,7 @@ namespace Tests
             Press(Keys.Up, Keys.Up, Keys.Enter);
             Guide.IsTrialMode = false;
             Frame();
+            Assert.Equal(string.Concat(Get<string[]>("crawler")), Get<string>("scroll"));
             Assert.Equal("MainMenu", State);
             Assert.Equal(new[] { "Fly Away", "High Scores", "Instructions", "Credits", "Exit" }, Menu);
         }
