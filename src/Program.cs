@@ -1,5 +1,3 @@
-using System;
-
 namespace Balloon_Boy
 {
     static class Program

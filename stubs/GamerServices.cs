@@ -45,7 +45,7 @@ namespace Microsoft.Xna.Framework.GamerServices
         }
     }
 
-    public class SignedInGamer : Gamer
+    public class SignedInGamer
     {
         public GamerPrivileges Privileges = new GamerPrivileges();
     }
