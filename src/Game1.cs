@@ -627,7 +627,7 @@ namespace Balloon_Boy
                     ceilingTile.alive = false;
                 }
                 Rectangle tileRec = new Rectangle((int)ceilingTile.position.X, (int)ceilingTile.position.Y, ceilingTile.sprite.Width, ceilingTile.sprite.Height);
-                if (IntersectPixels(boyRec, boy.data, tileRec, ceilingTile.data))
+                if (boy.alive && IntersectPixels(boyRec, boy.data, tileRec, ceilingTile.data))
                 {
                     explode.Play();
                     gameOver();
@@ -665,7 +665,7 @@ namespace Balloon_Boy
                     obs.alive = false;
                 }
                 Rectangle obsRec = new Rectangle((int)obs.position.X, (int)obs.position.Y, obs.sprite.Width, obs.sprite.Height);
-                if (IntersectPixels(boyRec, boy.data, obsRec, obs.data))
+                if (boy.alive && IntersectPixels(boyRec, boy.data, obsRec, obs.data))
                 {
                     explode.Play();
                     gameOver();
@@ -756,7 +756,7 @@ namespace Balloon_Boy
                     floorTile.alive = false;
                 }
                 Rectangle tileRec = new Rectangle((int)floorTile.position.X, (int)floorTile.position.Y, floorTile.sprite.Width, floorTile.sprite.Height);
-                if (IntersectPixels(boyRec, boy.data, tileRec, floorTile.data))
+                if (boy.alive && IntersectPixels(boyRec, boy.data, tileRec, floorTile.data))
                 {
                     explode.Play();
                     gameOver();
@@ -778,7 +778,7 @@ namespace Balloon_Boy
 
 
             boy.position += boy.velocity;
-            if (boy.velocity.X > .3)
+            if (boy.velocity.X > .3 && boy.velocity.X <= .6)
             {
                 boy.sprite = boy1a;
                 boy.data = boy1aData;
@@ -788,7 +788,7 @@ namespace Balloon_Boy
                 boy.sprite = boy1;
                 boy.data = boy1Data;
             }
-            else if (boy.velocity.X < -.3)
+            else if (boy.velocity.X < -.3 && boy.velocity.X >= -.6)
             {
                 boy.sprite = boy3a;
                 boy.data = boy3aData;
@@ -808,7 +808,7 @@ namespace Balloon_Boy
             {
                 boy.position.Y = 0 - (boy.sprite.Height / 4);
             }
-            else if (boy.position.Y > safeRect.Height)
+            else if (boy.alive && boy.position.Y > safeRect.Height)
             {
                 explode.Play();
                 gameOver();
@@ -1386,26 +1386,32 @@ namespace Balloon_Boy
                     if (floorTile.sprite == building1)
                     {
                         floorTile.sprite = building4;
+                        floorTile.data = building4Data;
                     }
                     else if (floorTile.sprite == building2)
                     {
                         floorTile.sprite = building5;
+                        floorTile.data = building5Data;
                     }
                     else if (floorTile.sprite == building3)
                     {
                         floorTile.sprite = building6;
+                        floorTile.data = building6Data;
                     }
                     else if (floorTile.sprite == building4)
                     {
                         floorTile.sprite = building1;
+                        floorTile.data = building1Data;
                     }
                     else if (floorTile.sprite == building5)
                     {
                         floorTile.sprite = building2;
+                        floorTile.data = building2Data;
                     }
                     else if (floorTile.sprite == building6)
                     {
                         floorTile.sprite = building3;
+                        floorTile.data = building3Data;
                     }
                 }
             }

@@ -175,14 +175,18 @@ namespace Tests
         [Fact]
         public void Crash_TouchingAnObstacleEndsTheFlightOnTheScoreScreen()
         {
-            Start();
+            Start(paid: true);
             Fly();
-            GameObject obstacle = Get<List<GameObject>>("obstacles")[0];
-            obstacle.position = Boy.position + new Vector2(10, 10);
+            //two obstacles touched in one frame end one flight, recorded once
+            foreach (GameObject obstacle in Get<List<GameObject>>("obstacles").Take(2))
+            {
+                obstacle.position = Boy.position + new Vector2(10, 10);
+            }
             Frame();
             Assert.Equal("Scores", State);
             Assert.False(Boy.alive);
             Assert.Equal(new[] { "Press Start" }, Menu);
+            Assert.Equal(1, HighscoreComponent.Global.GetHighscores(new Highscore[10]));
         }
 
         [Fact]
