@@ -574,7 +574,7 @@ namespace Balloon_Boy
             for (int sorting = 0; sorting < crawler.Length; sorting++)
             {
                 string temp;
-                int rand = random.Next(0, 61);
+                int rand = random.Next(0, crawler.Length);
                 temp = crawler[rand];
                 crawler[rand] = crawler[sorting];
                 crawler[sorting] = temp;
@@ -1220,7 +1220,7 @@ namespace Balloon_Boy
                 Menu = new MenuItem[1];
                 Menu[0] = new MenuItem();
                 Menu[0].Text = "Press Start";
-                Menu[0].position = new Vector2((float)(int)((safeRect.Width * .5) + (font2.MeasureString(Menu[0].Text).X / 4)), (float)(int)(safeRect.Height * .9));
+                Menu[0].position = new Vector2((int)((safeRect.Width * .5) + (font2.MeasureString(Menu[0].Text).X / 4)), (int)(safeRect.Height * .9));
                 Menu[0].Origin = new Vector2(font2.MeasureString(Menu[0].Text).X / 2, font2.MeasureString(Menu[0].Text).Y / 2);
                 Menu[0].Selected = true;
                 Menu[0].font = font2;
@@ -1231,42 +1231,42 @@ namespace Balloon_Boy
                 Menu[0] = new MenuItem();
                 Menu[0].font = font2;
                 Menu[0].Text = "Fly Away";
-                Menu[0].position = new Vector2((float)(int)(safeRect.Width * .55), (float)(int)(safeRect.Height * .5));
+                Menu[0].position = new Vector2((int)(safeRect.Width * .55), (int)(safeRect.Height * .5));
                 Menu[0].Origin = new Vector2(Menu[0].font.MeasureString(Menu[0].Text).X / 2, 
                     Menu[0].font.MeasureString(Menu[0].Text).Y / 2);
 
                 Menu[1] = new MenuItem();
                 Menu[1].font = font2;
                 Menu[1].Text = "High Scores";
-                Menu[1].position = new Vector2((float)(int)((safeRect.Width * .55)), (float)(int)(safeRect.Height * .58));
+                Menu[1].position = new Vector2((int)(safeRect.Width * .55), (int)(safeRect.Height * .58));
                 Menu[1].Origin = new Vector2(Menu[1].font.MeasureString(Menu[1].Text).X / 2,
                     Menu[1].font.MeasureString(Menu[1].Text).Y / 2);
 
                 Menu[2] = new MenuItem();
                 Menu[2].font = font2;
                 Menu[2].Text = "Instructions";
-                Menu[2].position = new Vector2((float)(int)((safeRect.Width * .55)), (float)(int)(safeRect.Height * .66));
+                Menu[2].position = new Vector2((int)(safeRect.Width * .55), (int)(safeRect.Height * .66));
                 Menu[2].Origin = new Vector2(Menu[2].font.MeasureString(Menu[2].Text).X / 2,
                     Menu[2].font.MeasureString(Menu[2].Text).Y / 2);
 
                 Menu[3] = new MenuItem();
                 Menu[3].font = font2;
                 Menu[3].Text = "Credits";
-                Menu[3].position = new Vector2((float)(int)((safeRect.Width * .55)), (float)(int)(safeRect.Height * .74));
+                Menu[3].position = new Vector2((int)(safeRect.Width * .55), (int)(safeRect.Height * .74));
                 Menu[3].Origin = new Vector2(Menu[3].font.MeasureString(Menu[3].Text).X / 2,
                     Menu[3].font.MeasureString(Menu[3].Text).Y / 2);
 
                 Menu[4] = new MenuItem();
                 Menu[4].font = font2;
                 Menu[4].Text = "Buy Full Game";
-                Menu[4].position = new Vector2((float)(int)((safeRect.Width * .55)), (float)(int)(safeRect.Height * .84));
+                Menu[4].position = new Vector2((int)(safeRect.Width * .55), (int)(safeRect.Height * .84));
                 Menu[4].Origin = new Vector2(Menu[4].font.MeasureString(Menu[4].Text).X / 2,
                     Menu[4].font.MeasureString(Menu[4].Text).Y / 2);
 
                 Menu[5] = new MenuItem();
                 Menu[5].font = font2;
                 Menu[5].Text = "Exit";
-                Menu[5].position = new Vector2((float)(int)((safeRect.Width * .55)), (float)(int)(safeRect.Height * .92));
+                Menu[5].position = new Vector2((int)(safeRect.Width * .55), (int)(safeRect.Height * .92));
                 Menu[5].Origin = new Vector2(Menu[5].font.MeasureString(Menu[5].Text).X / 2,
                     Menu[5].font.MeasureString(Menu[5].Text).Y / 2);
             }
@@ -1276,35 +1276,35 @@ namespace Balloon_Boy
                 Menu[0] = new MenuItem();
                 Menu[0].font = font2;
                 Menu[0].Text = "Fly Away";
-                Menu[0].position = new Vector2((float)(int)(safeRect.Width * .55), (float)(int)(safeRect.Height * .5));
+                Menu[0].position = new Vector2((int)(safeRect.Width * .55), (int)(safeRect.Height * .5));
                 Menu[0].Origin = new Vector2(Menu[0].font.MeasureString(Menu[0].Text).X / 2, 
                     Menu[0].font.MeasureString(Menu[0].Text).Y / 2);
 
                 Menu[1] = new MenuItem();
                 Menu[1].font = font2;
                 Menu[1].Text = "High Scores";
-                Menu[1].position = new Vector2((float)(int)(safeRect.Width * .55), (float)(int)(safeRect.Height * .58));
+                Menu[1].position = new Vector2((int)(safeRect.Width * .55), (int)(safeRect.Height * .58));
                 Menu[1].Origin = new Vector2(Menu[1].font.MeasureString(Menu[1].Text).X / 2,
                     Menu[1].font.MeasureString(Menu[1].Text).Y / 2);
 
                 Menu[2] = new MenuItem();
                 Menu[2].font = font2;
                 Menu[2].Text = "Instructions";
-                Menu[2].position = new Vector2((float)(int)(safeRect.Width * .55), (float)(int)(safeRect.Height * .66));
+                Menu[2].position = new Vector2((int)(safeRect.Width * .55), (int)(safeRect.Height * .66));
                 Menu[2].Origin = new Vector2(Menu[2].font.MeasureString(Menu[2].Text).X / 2,
                     Menu[2].font.MeasureString(Menu[2].Text).Y / 2);
 
                 Menu[3] = new MenuItem();
                 Menu[3].font = font2;
                 Menu[3].Text = "Credits";
-                Menu[3].position = new Vector2((float)(int)(safeRect.Width * .55), (float)(int)(safeRect.Height * .74));
+                Menu[3].position = new Vector2((int)(safeRect.Width * .55), (int)(safeRect.Height * .74));
                 Menu[3].Origin = new Vector2(Menu[3].font.MeasureString(Menu[3].Text).X / 2,
                     Menu[3].font.MeasureString(Menu[3].Text).Y / 2);
 
                 Menu[4] = new MenuItem();
                 Menu[4].font = font2;
                 Menu[4].Text = "Exit";
-                Menu[4].position = new Vector2((float)(int)(safeRect.Width * .55), (float)(int)(safeRect.Height * .82));
+                Menu[4].position = new Vector2((int)(safeRect.Width * .55), (int)(safeRect.Height * .82));
                 Menu[4].Origin = new Vector2(Menu[4].font.MeasureString(Menu[4].Text).X / 2,
                     Menu[4].font.MeasureString(Menu[4].Text).Y / 2);
             }
@@ -1313,17 +1313,17 @@ namespace Balloon_Boy
                 Menu = new MenuItem[3];
                 Menu[0] = new MenuItem();
                 Menu[0].Text = "Resume";
-                Menu[0].position = new Vector2((float)(int)(safeRect.Width * .55), (float)(int)(safeRect.Height * .5));
+                Menu[0].position = new Vector2((int)(safeRect.Width * .55), (int)(safeRect.Height * .5));
                 Menu[0].Origin = new Vector2(font2.MeasureString(Menu[0].Text).X / 2, font2.MeasureString(Menu[0].Text).Y / 2);
                 Menu[0].font = font2;
                 Menu[1] = new MenuItem();
                 Menu[1].Text = "Restart";
-                Menu[1].position = new Vector2((float)(int)(safeRect.Width * .55), (float)(int)(safeRect.Height * .65));
+                Menu[1].position = new Vector2((int)(safeRect.Width * .55), (int)(safeRect.Height * .65));
                 Menu[1].Origin = new Vector2(font2.MeasureString(Menu[1].Text).X / 2, font2.MeasureString(Menu[1].Text).Y / 2);
                 Menu[1].font = font2;
                 Menu[2] = new MenuItem();
                 Menu[2].Text = "Exit";
-                Menu[2].position = new Vector2((float)(int)(safeRect.Width * .55), (float)(int)(safeRect.Height * .8));
+                Menu[2].position = new Vector2((int)(safeRect.Width * .55), (int)(safeRect.Height * .8));
                 Menu[2].Origin = new Vector2(font2.MeasureString(Menu[2].Text).X / 2, font2.MeasureString(Menu[2].Text).Y / 2);
                 Menu[2].font = font2;
             }
@@ -1332,12 +1332,12 @@ namespace Balloon_Boy
                 Menu = new MenuItem[2];
                 Menu[0] = new MenuItem();
                 Menu[0].Text = "Buy";
-                Menu[0].position = new Vector2((float)(int)(safeRect.Width * .55), (float)(int)(safeRect.Height * .8));
+                Menu[0].position = new Vector2((int)(safeRect.Width * .55), (int)(safeRect.Height * .8));
                 Menu[0].Origin = new Vector2(font2.MeasureString(Menu[0].Text).X / 2, font2.MeasureString(Menu[0].Text).Y / 2);
                 Menu[0].font = font2;
                 Menu[1] = new MenuItem();
                 Menu[1].Text = "Maybe Later";
-                Menu[1].position = new Vector2((float)(int)(safeRect.Width * .55), (float)(int)(safeRect.Height * .9));
+                Menu[1].position = new Vector2((int)(safeRect.Width * .55), (int)(safeRect.Height * .9));
                 Menu[1].Origin = new Vector2(font2.MeasureString(Menu[1].Text).X / 2, font2.MeasureString(Menu[1].Text).Y / 2);
                 Menu[1].font = font2;
             }
